@@ -41,10 +41,10 @@ namespace jbnightfire_URL_Launcher
 
             //Trim off "jbnightfire_URL_Launcher.exe" so we just have directories!
             //Thank you internet!
-            string programDirectory = System.Reflection.Assembly.GetExecutingAssembly().Location.Substring(0, System.Reflection.Assembly.GetExecutingAssembly().Location.LastIndexOf('\\') + 1);
+            string programDirectory = System.Reflection.Assembly.GetExecutingAssembly().Location.Substring(0, System.Reflection.Assembly.GetExecutingAssembly().Location.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
 
             System.Diagnostics.ProcessStartInfo ProcessInfo;
-            ProcessInfo = new System.Diagnostics.ProcessStartInfo(programDirectory + @"\bond.exe");
+            ProcessInfo = new System.Diagnostics.ProcessStartInfo(programDirectory + @"bond.exe");
             ProcessInfo.Arguments = postArgs;
             if (preArgs.Length > 2)
             {
