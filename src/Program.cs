@@ -22,9 +22,9 @@ namespace jbnightfire_URL_Launcher
                         int preArgsEnd = curArg.IndexOf(':');
                         if (preArgsEnd != -1)
                         {
-                            for (int i = preArgsEnd + 1; i < curArg.Length; i++)
+                            for (int i = preArgsEnd + 1; i <= curArg.Length; i++)
                             {
-                                if (!char.IsDigit(curArg, i))
+                                if (i == curArg.Length || !char.IsDigit(curArg, i))
                                 {
                                     preArgs = "\"" + curArg.Substring(0, i) + "\"";
                                     break;

@@ -33,6 +33,11 @@ Player
 +connect
 127.0.0.1:26015'
 
+check "port ending the link" 'jbnightfire://127.0.0.1:26015' 'Launching bond.exe...
+GAME
++connect
+127.0.0.1:26015'
+
 check "options with no server" 'jbnightfire://+map/testmap' 'Launching bond.exe...
 GAME
 jbnightfire:
